@@ -18,9 +18,12 @@ namespace App.Helpers
             File.WriteAllText(UpdaterPathHelper.UpdaterConfigPath, JsonSerializer.Serialize(config));
         }
 
-        public static UpdaterConfig Load() =>
-            File.Exists(UpdaterPathHelper.UpdaterConfigPath)
-                ? JsonSerializer.Deserialize<UpdaterConfig>(File.ReadAllText(UpdaterPathHelper.UpdaterConfigPath)) ?? new UpdaterConfig()
+        public static UpdaterConfig Load()
+        {
+            var path = UpdaterPathHelper.UpdaterConfigPath;
+            return File.Exists(path)
+                ? JsonSerializer.Deserialize<UpdaterConfig>(File.ReadAllText(path)) ?? new UpdaterConfig()
                 : new UpdaterConfig();
+        }
     }
 }
