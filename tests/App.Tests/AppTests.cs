@@ -14,7 +14,7 @@ namespace App.Tests
 {
     /// <summary>
     /// Starts stubs/update-server.sh on a free port and points the App namespace at it, with
-    /// ProgramData in a temp folder and stubs/ first on PATH, before AppContext is first touched.
+    /// stubs/ first on PATH, before AppContext is first touched.
     /// </summary>
     public sealed class StandIns : IDisposable
     {
@@ -31,20 +31,18 @@ namespace App.Tests
             }
 
             Environment.SetEnvironmentVariable("PATH", Path.Combine(root, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH"));
-            Port = FreePort();
-            Environment.SetEnvironmentVariable("UPDATER_SERVICE_URL", $"http://localhost:{Port}/");
+            var port = FreePort();
+            Environment.SetEnvironmentVariable("UPDATER_SERVICE_URL", $"http://localhost:{port}/");
 
-            var startInfo = new ProcessStartInfo("bash") { ArgumentList = { Path.Combine(root, "stubs", "update-server.sh"), Port.ToString() } };
+            var startInfo = new ProcessStartInfo("bash") { ArgumentList = { Path.Combine(root, "stubs", "update-server.sh"), port.ToString() } };
             startInfo.Environment["VERSION"] = ServedVersion;
             _server = Process.Start(startInfo)!;
-            for (var tries = 0; !Listens(Port); tries++)
+            for (var tries = 0; !Listens(port); tries++)
             {
                 Assert.True(tries < 100, "the update server stand-in did not start");
                 Thread.Sleep(100);
             }
         }
-
-        public int Port { get; }
 
         public static int FreePort()
         {
