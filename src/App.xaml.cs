@@ -16,8 +16,8 @@ namespace SetUp
         /// </summary>
         public App()
         {
-            // Runs before the model is built, because the model's constructor already starts a
-            // background check that logs failures.
+            // Runs before the window is wired, because the model then starts a background check
+            // that logs failures.
             AppContext.InitializeLogger();
 
             var model = new ConfiguratorModel();

@@ -63,10 +63,10 @@ namespace SetUp.Wpf.Models
 
         public string ReleaseType => "dev";
 
-        public ConfiguratorModel()
+        internal override void Run()
         {
-            // Only starts the check on a worker thread. The constructor returns before the check
-            // finishes.
+            // MvvmFactory calls this once the view model and its window are set, which the check
+            // needs. It only starts the check on a worker thread and returns before it finishes.
             CheckingRelevanceOfConfiguratorVersion();
         }
 
