@@ -140,19 +140,24 @@ namespace SetUp.Wpf.Models
                 }
                 catch (System.Exception ex)
                 {
-                    // Any failure removes whatever was partly installed. If this cleanup throws,
-                    // the log and message below are skipped, and finally still runs.
-                    SetLoadingMessage("Удаление компонентов.");
-
-                    UpdaterProcessHelper.KillAndDeletePluginUpdaterProcess();
-                    UpdaterProcessHelper.KillAndDeleteUpdaterProcess();
-
-                    Log.Error(ex, ex.Message);
-
-                    ViewModel.Window.Dispatcher.Invoke(() =>
+                    // Any failure removes whatever was partly installed. The error is logged and
+                    // shown even if this cleanup throws, and finally still runs.
+                    try
                     {
-                        _ = MessageBox.Show(ViewModel.Window, $"Установка компонентов завершилось ошибкой: {ex.Message}");
-                    });
+                        SetLoadingMessage("Удаление компонентов.");
+
+                        UpdaterProcessHelper.KillAndDeletePluginUpdaterProcess();
+                        UpdaterProcessHelper.KillAndDeleteUpdaterProcess();
+                    }
+                    finally
+                    {
+                        Log.Error(ex, ex.Message);
+
+                        ViewModel.Window.Dispatcher.Invoke(() =>
+                        {
+                            _ = MessageBox.Show(ViewModel.Window, $"Установка компонентов завершилось ошибкой: {ex.Message}");
+                        });
+                    }
                 }
                 finally
                 {
